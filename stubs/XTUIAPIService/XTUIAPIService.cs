@@ -60,6 +60,7 @@ namespace Stubs
         }
 
         private static T Get<T>(string key = null) => values.TryGetValue(key ?? typeof(T).Name, out var value) ? (T)value : default;
+        private static string Key(ColumnPresetID id) => $"{id.Usecase}/{id.BeamType}/{id.Name}";
         private static void Print(object detail = null, [CallerMemberName] string call = null) => Console.WriteLine($"{call} {detail}");
 
         public void LockSlicerControls() => Print();
@@ -73,8 +74,8 @@ namespace Stubs
         public PolishingUsecaseState GetPolishingUsecaseState() => Get<PolishingUsecaseState>();
         public void SetColumnPresets(string Usecase, string beamtype, string dataInXMLformat) => values[$"{Usecase}/{beamtype}"] = dataInXMLformat;
         public string GetColumnPresets(string Usecase, string beamtype) => Get<string>($"{Usecase}/{beamtype}");
-        public void SetColumnPreset(ColumnPresetID presetID, string dataInXMLformat) => Set(dataInXMLformat, c => c.OnColumnPresetChanged(presetID), $"{presetID.Usecase}/{presetID.BeamType}/{presetID.Name}");
-        public string GetColumnPreset(ColumnPresetID presetID) => Get<string>($"{presetID.Usecase}/{presetID.BeamType}/{presetID.Name}");
+        public void SetColumnPreset(ColumnPresetID presetID, string dataInXMLformat) => Set(dataInXMLformat, c => c.OnColumnPresetChanged(presetID), Key(presetID));
+        public string GetColumnPreset(ColumnPresetID presetID) => Get<string>(Key(presetID));
         public void CloseUserGuidance() => Print();
         public void NotifyApplicationStateChange(string reportedState) => Print(reportedState);
         public void NotifyAllPossibleApplicationStates(string[] reportedStates) => Print(string.Join(" ", reportedStates));
